@@ -27,6 +27,9 @@ public class DogController : IMovable {
 
     public GameObject alertSign;
 
+    // What it says on a lockpick, in a chase, on seeing the thief, and on losing him.
+    public string alertText = "WOUF !", chaseText = "WAF !", seeText = "Grrr.... ", lostText = "Wouf wouf";
+
    
     public bool m_active;
 
@@ -112,7 +115,7 @@ public class DogController : IMovable {
             // Being seen while lockpicking starts the felony if none is in progress.
             if (GManager.instance.isLockPicking)
             {
-                ShowReaction("WOUF !", ETextType.ALERT);
+                ShowReaction(alertText, ETextType.ALERT);
 
                 if(GManager.instance.felony <= 0)
                 {
@@ -122,11 +125,11 @@ public class DogController : IMovable {
             }
             else if(GManager.instance.felony > 0)
             {
-                ShowReaction("WAF !", ETextType.ALERT);
+                ShowReaction(chaseText, ETextType.ALERT);
             }
             else 
             {
-                ShowReaction("Grrr.... ", ETextType.SIMPLE);
+                ShowReaction(seeText, ETextType.SIMPLE);
             }
 
 
@@ -135,7 +138,7 @@ public class DogController : IMovable {
         {
             if (txtType == ETextType.ALERT)
             {
-                ShowReaction("Wouf wouf", ETextType.HIDE);
+                ShowReaction(lostText, ETextType.HIDE);
             }
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.Tilemaps;
-using UnityEngineInternal;
 
 /// <summary>
 /// Builds the level at start from an XML map in Resources/Smap. Each layer becomes its own tilemap,
