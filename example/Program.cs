@@ -18,8 +18,7 @@ public static class Program
         string line;
         while (Application.isPlaying && (line = Console.ReadLine()) != null)
         {
-            if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
-            Apply(line);
+            if (!Apply(line)) continue;
             Console.Write(Status());
             // The notices' animation ends with DestroyMe: each notice shows in one status block.
             foreach (var notice in Object.FindObjectsOfType<Destroyable>()) notice.DestroyMe();
@@ -27,9 +26,11 @@ public static class Program
     }
 
     // "type <text>" fills the end screen's name field, "click <button>" presses a button of its score
-    // panel, and "<frames> [Axis=value] [Button]..." holds those for that many frames at 1/60 s.
-    public static void Apply(string line)
+    // panel, and "<frames> [Axis=value] [Button]..." holds those for that many frames at 1/60 s. Blank
+    // lines and comments (#) are no step.
+    public static bool Apply(string line)
     {
+        if (line.Trim().Length == 0 || line.StartsWith("#")) return false;
         var words = line.Trim().Split(' ', 2);
         var end = Scenes.endGame;
         if (words[0] == "type" && end && end.nameField.gameObject.activeInHierarchy)
@@ -50,6 +51,7 @@ public static class Program
             for (int i = 0; i < frames && Application.isPlaying; i++) Engine.Step();
         }
         else Console.WriteLine("? " + line);
+        return true;
     }
 
     public static string Status()

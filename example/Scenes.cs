@@ -204,10 +204,18 @@ public static class Scenes
         camera.gameObject.AddComponent<BlurOptimized>().enabled = false;
 
         var picture = Add<EndSceneBasic>("picture");
-        (picture.bd = Add<Image>("picture frame")).sprite = Blank("night");
+        (picture.bd = Picture("picture frame")).sprite = Blank("night");
         var answer = Add<EndSceneAnswer>("answer");
-        (answer.bd, answer.answerA, answer.answerB) = (Add<Image>("answer picture"), Blank("answer A"), Blank("answer B"));
+        (answer.bd, answer.answerA, answer.answerB) = (Picture("answer picture"), Blank("answer A"), Blank("answer B"));
         var ring = Add<EndSceneRing>("ring");
-        (ring.bd2, ring.ringA, ring.ringB, ring.ringC, ring.ringD) = (Add<Image>("ring picture"), Blank("ring A"), Blank("ring B"), Blank("ring C"), Blank("ring D"));
+        (ring.bd2, ring.ringA, ring.ringB, ring.ringC, ring.ringD) = (Picture("ring picture"), Blank("ring A"), Blank("ring B"), Blank("ring C"), Blank("ring D"));
+    }
+
+    // The end pictures start transparent and fade in.
+    static Image Picture(string name)
+    {
+        var picture = Add<Image>(name);
+        picture.color = new Color(1, 1, 1, 0);
+        return picture;
     }
 }
