@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Threading;
 using UnityEngine.UI;
 using Xunit;
 using static Play;
@@ -23,11 +22,9 @@ public class ScoreTests : IDisposable
         Load("Endgame");
         Run("70", "1 Vertical=-1", "12", "1 Submit", "type " + name, "click submit");
         Assert.Contains("text state: Submitting...", Program.Status());
-        for (int i = 0; i < 500 && Scenes.endGame.panelSendScore.activeSelf; i++)
-        {
-            Thread.Sleep(5);
-            Run("1");
-        }
+        Run("1");
+        Assert.Contains("text state: Score submitted !", Program.Status());
+        Run("31");
         Assert.False(Scenes.endGame.panelSendScore.activeSelf);
     }
 
@@ -35,11 +32,6 @@ public class ScoreTests : IDisposable
     {
         Load("Title");
         var board = All<Title>().Single().Score.GetComponentInChildren<Text>();
-        for (int i = 0; i < 500 && board.text == ""; i++)
-        {
-            Thread.Sleep(5);
-            Run("1");
-        }
         Run("1 Vertical=-1", "1 Submit");
         Assert.Contains("text board: " + board.text, Program.Status());
         return board.text;

@@ -64,12 +64,14 @@ namespace UnityEngine
         public bool isPlaying => playing && (loop || Time.unscaledTime - startedAt < clip.length);
     }
 
-    // A real HTTP GET; a failed request leaves the text empty. Yielding it waits until it is done.
+    // A real HTTP GET; a failed request leaves the text empty. A coroutine that yields it resumes on the
+    // next frame, which waits for the request to be done, so that frames run faster than real time
+    // never outpace it.
     public class WWW
     {
         readonly Task<string> request;
         public WWW(string url) => request = Get(url);
-        public bool isDone => request.IsCompleted;
+        internal void Wait() => request.Wait();
         public string text => request.Result;
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 
