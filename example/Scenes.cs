@@ -12,8 +12,10 @@ public static class Scenes
     // The end screen, for the host's typing and clicks.
     public static EndGame endGame;
 
+    // Frames of 1/60 s.
     public static void Register()
     {
+        Time.captureDeltaTime = 1f / 60;
         Engine.Register("Title", Title);
         Engine.Register("Game", Game);
         Engine.Register("Endgame", Endgame);

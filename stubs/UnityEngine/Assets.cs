@@ -25,7 +25,7 @@ namespace UnityEngine
     // Sized from its PNG header.
     public class Texture2D : Object
     {
-        public int width, height;
+        internal int width, height;
         public FilterMode filterMode;
         public TextureWrapMode wrapMode;
         public float mipMapBias;
@@ -39,8 +39,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public Rect rect;
+        Texture2D texture;
+        Rect rect;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => new Sprite { texture = texture, rect = rect };
     }
 

@@ -10,8 +10,7 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0, 0);
         public static Vector2 up => new Vector2(0, 1);
         public static Vector2 down => new Vector2(0, -1);
-        public float magnitude => MathF.Sqrt(x * x + y * y);
-        public Vector2 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : zero;
+        public Vector2 normalized => MathF.Sqrt(x * x + y * y) is var m && m > 1e-5f ? this * (1 / m) : zero;
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
@@ -42,7 +41,7 @@ namespace UnityEngine
     // Values only: the angles it was made from.
     public struct Quaternion
     {
-        public Vector3 eulerAngles;
+        Vector3 eulerAngles;
         public static Quaternion identity => default;
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { eulerAngles = new Vector3(x, y, z) };
     }
