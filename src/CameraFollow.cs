@@ -70,10 +70,10 @@ public class CameraFollow : MonoBehaviour {
     void Update () {
 
 
-        // Recomputed every frame from the map size; the 10 and 5.625 match the half-extents of a
-        // 16:9 view with orthographicSize 5.625.
-        maxX = GManager.instance.mapWidth - 10;
-        maxY = GManager.instance.mapHeight - 5.625f;
+        // Recomputed every frame from the map size less the view's half-extents, as CalcBounds takes
+        // them: 10 and 5.625 on a 16:9 view with orthographicSize 5.625.
+        maxX = GManager.instance.mapWidth - m_camera.orthographicSize * Screen.width / Screen.height;
+        maxY = GManager.instance.mapHeight - m_camera.orthographicSize;
 
         Vector3 pos = follower.transform.position;
         // A 2D camera must sit behind the sprites on z to render them.

@@ -106,8 +106,8 @@ public class EndGame : MonoBehaviour {
                 {
                     transition.color = new Color(0, 0, 0, 0);
                     showTransition = false;
+                    transition.enabled = false;
                 }
-                transition.enabled = false;
             }
 
         }
@@ -157,7 +157,7 @@ public class EndGame : MonoBehaviour {
 
             // Submit is read even while the panel is open, and activate keeps it from opening
             // twice.
-            if(Input.GetButton("Submit"))
+            if(Input.GetButtonDown("Submit"))
             {
                 playSelec();
                 activate();
@@ -218,7 +218,14 @@ public class EndGame : MonoBehaviour {
         // Wait for download to complete
         yield return www;
 
-        stateScore.text = "Score submitted !";
+        if (string.IsNullOrEmpty(www.error))
+        {
+            stateScore.text = "Score submitted !";
+        }
+        else
+        {
+            stateScore.text = "Score not submitted : " + www.error;
+        }
 
         StopAllCoroutines();
 

@@ -246,9 +246,14 @@ public class MapLoader : MonoBehaviour
 
         Debug.Log("generé en : " + (System.DateTime.Now - d1).TotalSeconds + " seconds");
 
-        // None of the tiles created above is placed on a layer, so all of them are destroyed here.
+        // None of the tiles created above is placed on a layer, so all of them and their sprites are
+        // destroyed here.
         while (m_tileset.Count > 0)
         {
+            if (m_tileset[0] != null)
+            {
+                Destroy(m_tileset[0].sprite);
+            }
             Destroy(m_tileset[0]);
             m_tileset.Remove(m_tileset[0]);
         }

@@ -22,13 +22,17 @@ public class SpriteAnimationController : MonoBehaviour {
 		if (value > 11){
 			value = 11;
 		}
+		// A sheet of 11 or 12 assets holds fewer frames: its last one is read.
+		if (value + 1 >= spriteList.Length){
+			value = spriteList.Length - 2;
+		}
 
 		if (value < 0){
 			value = 0;
 		}
 
-		// The value is clamped to 0..11 and offset by one, so index 1 through 12 is read; the
-		// first loaded asset is never used.
+		// The value is clamped to 0..11, and to the sheet's last frame, and offset by one, so index 1
+		// through 12 is read; the first loaded asset is never used.
 		m_currentSprite =  (Sprite) spriteList[value+1];
 	}
 

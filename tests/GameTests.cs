@@ -322,6 +322,11 @@ public class GameTests
         sheet.ChangeSprite(-5);
         Run("1");
         Assert.Same(sheet.spriteList[1], gm.hero.GetComponent<SpriteRenderer>().sprite);
+        // A sheet of 11 assets shows its last frame.
+        sheet.spriteList = sheet.spriteList.Take(11).ToArray();
+        sheet.ChangeSprite(10);
+        Run("1");
+        Assert.Same(sheet.spriteList[10], gm.hero.GetComponent<SpriteRenderer>().sprite);
     }
 
     [Fact]

@@ -64,27 +64,28 @@ namespace UnityEngine
         public bool isPlaying => playing && (loop || Time.unscaledTime - startedAt < clip.length);
     }
 
-    // A real HTTP GET; a failed request leaves the text empty. A coroutine that yields it resumes on the
-    // next frame, which waits for the request to be done, so that frames run faster than real time
-    // never outpace it.
+    // A real HTTP GET; a failed request leaves the text empty and gives its error. A coroutine that
+    // yields it resumes on the next frame, which waits for the request to be done, so that frames run
+    // faster than real time never outpace it.
     public class WWW
     {
-        readonly Task<string> request;
+        readonly Task<(string text, string error)> request;
         public WWW(string url) => request = Get(url);
         internal void Wait() => request.Wait();
-        public string text => request.Result;
+        public string text => request.Result.text;
+        public string error => request.Result.error;
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
 
-        static async Task<string> Get(string url)
+        static async Task<(string, string)> Get(string url)
         {
             try
             {
                 using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-                return await client.GetStringAsync(url);
+                return (await client.GetStringAsync(url), null);
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                return "";
+                return ("", e.Message);
             }
         }
     }
