@@ -150,7 +150,7 @@ public class DogController : IMovable {
         // A text shows only when its type changes, so a reaction is not repeated every frame.
         if (type != txtType)
         {
-            UIManager.instance.ShowNotifictaion(transform.position + (Vector3)Vector2.up, text);
+            UIManager.instance.ShowNotification(transform.position + (Vector3)Vector2.up, text);
             txtType = type;
         }
     }

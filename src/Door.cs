@@ -147,7 +147,7 @@ public class Door : MonoBehaviour {
         GManager.instance.gold += m_gold;
         GManager.instance.houseTheft += 1;
 
-        UIManager.instance.ShowNotifictaion(new Vector2(transform.position.x + 0.25f, transform.position.y + 0.25f), "+ " + m_gold + " Gold!");
+        UIManager.instance.ShowNotification(new Vector2(transform.position.x + 0.25f, transform.position.y + 0.25f), "+ " + m_gold + " Gold!");
 
         // Marks the door spent, so Update returns early from then on.
         m_hasBeenPicked = true;

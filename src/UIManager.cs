@@ -33,7 +33,7 @@ public class UIManager : MonoBehaviour {
 	}
 
 
-	public void ShowNotifictaion(Vector3 pos, string message){
+	public void ShowNotification(Vector3 pos, string message){
 		GameObject notif = (GameObject)Instantiate (NotifText, pos, Quaternion.identity);
 		// Parenting to this manager places each notice under the UI canvas hierarchy.
 		notif.transform.SetParent (this.transform);

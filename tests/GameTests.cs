@@ -308,7 +308,7 @@ public class GameTests
     public void NoticesGoWhenDestroyedAndTheHeroSpriteFollowsItsAnimationEvents()
     {
         Load("Game");
-        UIManager.instance.ShowNotifictaion(Vector3.zero, "Hello");
+        UIManager.instance.ShowNotification(Vector3.zero, "Hello");
         Assert.Contains("text notification: Hello", Program.Status());
         Named<Destroyable>("notification").DestroyMe();
         Run("1");
