@@ -197,7 +197,7 @@ public class DogController : IMovable {
 
             // Angle of the player measured from down, the same frame of reference Move and
             // UpdateVisionAngle use.
-            m_direction = Vector2.SignedAngle(Vector2.down, (Vector2)(GManager.instance.hero.transform.position - transform.position));
+            m_direction = Vector2.SignedAngle(Vector2.down, GManager.instance.hero.transform.position - transform.position);
             isPausing = false;
             m_speed = 3.5f;
         }

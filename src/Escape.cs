@@ -131,7 +131,7 @@ public class Escape : MonoBehaviour {
         // scene.
         GManager.finalGold = GManager.instance.gold;
         GManager.finalHouse = GManager.instance.houseTheft;
-        GManager.finalTime = (int)(Mathf.FloorToInt(GManager.instance.timePlayed));
+        GManager.finalTime = Mathf.FloorToInt(GManager.instance.timePlayed);
         SceneManager.LoadScene("Endgame");
     }
 }

@@ -34,7 +34,7 @@ public class UIManager : MonoBehaviour {
 
 
 	public void ShowNotification(Vector3 pos, string message){
-		GameObject notif = (GameObject)Instantiate (NotifText, pos, Quaternion.identity);
+		GameObject notif = Instantiate (NotifText, pos, Quaternion.identity);
 		// Parenting to this manager places each notice under the UI canvas hierarchy.
 		notif.transform.SetParent (this.transform);
 		notif.GetComponent<Text> ().text = message;
