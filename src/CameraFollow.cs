@@ -45,14 +45,11 @@ public class CameraFollow : MonoBehaviour {
         var vertExtent = m_camera.orthographicSize;
         var horzExtent = vertExtent * Screen.width / Screen.height;
 
-        float originalMaxX = maxX;
-        float originalMaxY = maxY;
-
         minX = horzExtent;
-        maxX = originalMaxX - horzExtent;
+        maxX -= horzExtent;
 
         minY = vertExtent;
-        maxY = originalMaxY - vertExtent;
+        maxY -= vertExtent;
     }
 
     /// <summary>

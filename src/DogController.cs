@@ -226,8 +226,7 @@ public class DogController : IMovable {
                     // Rerolls until the direction differs from the last, so each new walk turns.
                     while(m_direction == lastDirection)
                     {
-                        int newDir = UnityEngine.Random.Range(0, 4);
-                        m_direction = newDir * 90;
+                        m_direction = UnityEngine.Random.Range(0, 4) * 90;
                     }
 
                     isPausing = false;

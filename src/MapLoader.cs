@@ -165,11 +165,11 @@ public class MapLoader : MonoBehaviour
                                     // Cells run left to right from the top row, and y counts up
                                     // from the bottom. For example, width 10 with 100 cells and _i
                                     // = 12 gives cell (2, 8), and +0.5 centres the object in it.
-                                    GameObject go = Instantiate(windowLight, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, -1), Quaternion.identity);
+                                    Instantiate(windowLight, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, -1), Quaternion.identity);
                                 }
                                 if (m_propertiesList[gid]["light"] == "lantern")
                                 {
-                                    GameObject go = Instantiate(lanternLight, new Vector3((_i % m_width) + 1f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, -1.5f), Quaternion.identity);
+                                    Instantiate(lanternLight, new Vector3((_i % m_width) + 1f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, -1.5f), Quaternion.identity);
                                 }
                             }
                             if (m_propertiesList[gid].ContainsKey("enemy"))
@@ -197,15 +197,15 @@ public class MapLoader : MonoBehaviour
                                 }
                                 if (m_propertiesList[gid]["event"] == "hay")
                                 {
-                                    GameObject go = Instantiate(hay, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, 0), Quaternion.identity);
+                                    Instantiate(hay, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, 0), Quaternion.identity);
                                 }
                                 if (m_propertiesList[gid]["event"] == "escape")
                                 {
-                                    GameObject go = Instantiate(escape, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, 0), Quaternion.identity);
+                                    Instantiate(escape, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, 0), Quaternion.identity);
                                 }
                                 if (m_propertiesList[gid]["event"] == "barrel")
                                 {
-                                    GameObject go = Instantiate(barrel, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, 0), Quaternion.identity);
+                                    Instantiate(barrel, new Vector3(_i % m_width + 0.5f, (m_gidMap.Count - 1 - _i) / m_width + 0.5f, 0), Quaternion.identity);
                                 }
                                 if (m_propertiesList[gid]["event"] == "fence")
                                 {
@@ -239,7 +239,7 @@ public class MapLoader : MonoBehaviour
                 Rigidbody2D rb = newLayer.AddComponent<Rigidbody2D>();
                 // A static body keeps the tilemap collider fixed in place.
                 rb.bodyType = RigidbodyType2D.Static;
-                TilemapCollider2D tc = newLayer.AddComponent<TilemapCollider2D>();
+                newLayer.AddComponent<TilemapCollider2D>();
                 t.GetComponent<TilemapRenderer>().enabled = false;
             }
         }
