@@ -8,7 +8,7 @@ using UnityStandardAssets.ImageEffects;
 using Xunit;
 using static Play;
 
-// One test a job, through the scenes as the host builds them, then the rules that the jobs rest on.
+// Plays through the scenes as the host builds them, then checks the rules that the play rests on.
 public class GameTests
 {
     [Fact]
